@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DigitalControls
+{
+    [System.Serializable]
+    public delegate void DigitalControlsTest(int x);
+
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Ground : MonoBehaviour {
+    [SerializeField]
+    public GroundType type;
+    // Use this for initialization
+    void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    [SerializeField]
+    public enum GroundType
+    {
+        Left,
+        Middle,
+        Right
+        
+    }
+}
