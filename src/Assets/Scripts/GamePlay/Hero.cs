@@ -595,7 +595,7 @@ public class Hero : MonoBehaviour
         }
         set
         {
-            if (value <= BulletType.F)
+            if (value <= BulletType.S)
             {
                 bulletType = value;
                 if(value > BulletType.M)
