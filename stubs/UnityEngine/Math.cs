@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector2 v && x == v.x && y == v.y;
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3

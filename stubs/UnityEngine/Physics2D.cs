@@ -64,13 +64,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -153,7 +151,7 @@ namespace UnityEngine
                 if (Slab(start.x, d.x, min.x, max.x, ref enter, ref exit) && Slab(start.y, d.y, min.y, max.y, ref enter, ref exit) && enter < nearestT)
                 {
                     nearestT = enter;
-                    nearest = new RaycastHit2D { collider = collider, point = start + d * enter };
+                    nearest = new RaycastHit2D { collider = collider };
                 }
             }
             return nearest;
@@ -302,8 +300,8 @@ namespace UnityEngine
             {
                 return;
             }
-            a.gameObject.SendMessage(message, collision ? new Collision2D { gameObject = b.gameObject, collider = b } : b);
-            b.gameObject.SendMessage(message, collision ? new Collision2D { gameObject = a.gameObject, collider = a } : a);
+            a.gameObject.SendMessage(message, collision ? new Collision2D { gameObject = b.gameObject } : b);
+            b.gameObject.SendMessage(message, collision ? new Collision2D { gameObject = a.gameObject } : a);
         }
     }
 }
