@@ -180,7 +180,8 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider2D> colliders = Colliders().ToList();
-            List<Collider2D> solids = colliders.Where(c => !c.isTrigger && c.Body == null).ToList();
+            Dictionary<Collider2D, Rigidbody2D> bodies = colliders.ToDictionary(c => c, c => c.Body);
+            List<Collider2D> solids = colliders.Where(c => !c.isTrigger && bodies[c] == null).ToList();
             HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
             foreach (Rigidbody2D body in Host.world.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Rigidbody2D>()).ToList())
             {
@@ -217,7 +218,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i];
                     Collider2D b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && (a.Body != null || b.Body != null) && !Related(a, b) && Overlap(a, b, 0))
+                    if ((a.isTrigger || b.isTrigger) && (bodies[a] != null || bodies[b] != null) && !Related(a, b) && Overlap(a, b, 0))
                     {
                         triggers.Add((a, b));
                     }
