@@ -139,6 +139,10 @@ public class EnemyTests
             tank.Damage();
         }
         Assert.Equal(score + 500, GameHUD.Instance.Score);
+        HeroBullet bullet = Game.Make<HeroBullet>("Prefabs/Bullets/Bullet_N", 70, -2.5f);
+        Host.Step();
+        Assert.Equal(score + 500, GameHUD.Instance.Score);
+        Assert.True(bullet != null);
         Host.Run(1);
         Assert.True(tank == null);
     }

@@ -23,7 +23,7 @@ public class HeroBullet : MonoBehaviour
         if (coll.tag == "Enemy")
         {
             Enemy enemy = coll.GetComponent<Enemy>();
-            if (enemy)
+            if (enemy && !enemy.IsDeath && enemy.State != EnemyState.Dying)
             {
                 enemy.Damage();
                 Remove(transform.position);
