@@ -143,6 +143,12 @@ public class LevelTests
     public void EditorHelpersShowTheBridgePlaceTheAreasAndBuildTheTree()
     {
         Game.Load("GamePlay");
+        foreach (BridgeEX piece in Object.FindObjectsOfType<BridgeEX>())
+        {
+            piece.transform.localScale = new Vector3(1, 1, 1);
+            piece.GetComponent<SpriteRenderer>().sprite = null;
+            piece.GetComponent<SpriteAnimationHelper>().enabled = piece.name != "Bridge_2";
+        }
         Host.Playing = false;
         Host.Editor = true;
         Host.Step();

@@ -83,7 +83,7 @@ public class MenuTests
         menu.ButtonClicked("more");
         Assert.Contains("Event more", Host.AndroidCalls);
 
-        RatePannel panel = new GameObject("RatePannel").AddComponent<RatePannel>();
+        RatePannel panel = Object.FindObjectOfType<RatePannel>();
         panel.ButtonClicked(false);
         Host.Step();
         Assert.True(Common.IsRated);
