@@ -30,11 +30,11 @@ public class SpriteAnimationHelper : MonoBehaviour
             if (timeCount > timeChange)
             {
                 index++;
-                SetImage(index);
                 if(index >= listSprite.Length)
                 {
                     index = 0;
                 }
+                SetImage(index);
                 timeCount = 0;
             }
         }

@@ -137,6 +137,9 @@ public class LevelTests
         Host.Run(0.12f);
         Assert.Same(sprites[2], renderer.sprite);
         Assert.Same(sprites[2], image.sprite);
+        Host.Run(0.12f);
+        Assert.Same(sprites[0], renderer.sprite);
+        Assert.Same(sprites[0], image.sprite);
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
     }

@@ -13,7 +13,6 @@ public class Ground : MonoBehaviour {
 		
 	}
 
-    [SerializeField]
     public enum GroundType
     {
         Left,
