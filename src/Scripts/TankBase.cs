@@ -77,11 +77,11 @@ public class TankBase : Enemy {
   private void BeginBullet() {
     GameObject bullet = Instantiate(_bulletClone);
     Vector3 gunPosition = gunPos.position;
-    gunPosition.z = -9f;
+    gunPosition.z = Config.BULLET_Z_ODER;
     bullet.transform.position = gunPosition;
     bullet.transform.localScale = new Vector3(1f, 1f, 1f);
     float angle = _gun.transform.localEulerAngles.z;
-    Vector2 speed = new Vector2(-3f, 0f);
+    Vector2 speed = new Vector2(-Config.ENEMY_BULLET_SPEED, 0f);
     speed = Common.RotateDegrees(speed, angle);
     if ( transform.localScale.x == -1) {
       speed.x = -speed.x;

@@ -125,13 +125,13 @@ public class EnemyRun : Enemy
     {
         GameObject bullet = Instantiate<GameObject>(_bulletClone);
         Vector3 pos = gunPos.position;
-        pos.z = -9f;
+        pos.z = Config.BULLET_Z_ODER;
         bullet.transform.position = pos;
 
         EnemyBullet enemyBullet = bullet.GetComponent<EnemyBullet>();
         if (enemyBullet)
         {
-            float xSpeed = transform.localScale.x == 1 ? 3 : -3;
+            float xSpeed = transform.localScale.x == 1 ? Config.ENEMY_BULLET_SPEED : -Config.ENEMY_BULLET_SPEED;
             enemyBullet.StartFly(new Vector2(xSpeed, 0));
         }
     }

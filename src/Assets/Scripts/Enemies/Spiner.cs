@@ -155,7 +155,7 @@ public class Spiner : Enemy
 
     void BeginBullet()
     {
-        Vector2 speed = new Vector2(3, 0);
+        Vector2 speed = new Vector2(Config.ENEMY_BULLET_SPEED, 0);
         float angle = 0;
         if (onlyHorizontal)
         {
@@ -179,7 +179,7 @@ public class Spiner : Enemy
     {
         GameObject bullet = Instantiate<GameObject>(bulletClone);
         Vector3 pos = _gunPositionGO.transform.position;
-        pos.z = -9f;
+        pos.z = Config.BULLET_Z_ODER;
         bullet.transform.position = pos;
         EnemyBullet enemyBullet = bullet.GetComponent<EnemyBullet>();
         if (enemyBullet)

@@ -381,7 +381,7 @@ public class Hero : MonoBehaviour
         {
             pos = this.transform.position;
         }
-        pos.z = -9;
+        pos.z = Config.BULLET_Z_ODER;
         tempClone.transform.position = pos;
         HeroBullet bullet = tempClone.GetComponent<HeroBullet>();
         tempClone.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, angle));
