@@ -128,22 +128,22 @@ public class Hero : MonoBehaviour
             transform.position = pos;
         }
 
-        Vector2 vertical = _rigid2D.velocity;
+        Vector2 velocity = _rigid2D.velocity;
         if (x > 0)
         {
-            vertical.x = HeroCogfig.SpeedPower;
+            velocity.x = HeroCogfig.SpeedPower;
             transform.localScale = new Vector3(1, 1, 1);
         }
         else if (x < 0)
         {
-            vertical.x = -HeroCogfig.SpeedPower;
+            velocity.x = -HeroCogfig.SpeedPower;
             transform.localScale = new Vector3(-1, 1, 1);
         }
         else
         {
-            vertical.x = 0;
+            velocity.x = 0;
         }
-        _rigid2D.velocity = vertical;
+        _rigid2D.velocity = velocity;
         ChangeState(x, y);
     }
 
@@ -242,11 +242,11 @@ public class Hero : MonoBehaviour
     {
         if(_isGround || _isWater)
         {
-            gunTransform.transform.localPosition = HeroCogfig.GunPos(State);
+            gunTransform.localPosition = HeroCogfig.GunPos(State);
         }
         else
         {
-            gunTransform.transform.localPosition = new Vector2(0, 0);
+            gunTransform.localPosition = new Vector2(0, 0);
         }
     }
 
@@ -261,8 +261,7 @@ public class Hero : MonoBehaviour
             return;
         }
         Vector2 speed = new Vector2(5, 0);
-        float defautlAngle = transform.localScale.x == 1 ? 0 : 180;
-        float playerAngle = defautlAngle;
+        float playerAngle = transform.localScale.x == 1 ? 0 : 180;
         if (!_isGround && !_isWater)
         {
             if (x == 0 && y > 0)
@@ -352,23 +351,23 @@ public class Hero : MonoBehaviour
 
     void BeginBullet(float delay, GameObject bulletClone,Vector2 speed, float angle = 0)
     {
-        float tempAngle = angle;
+        float effectAngle = angle;
         if(angle == 145)
         {
-            tempAngle = 45;
+            effectAngle = 45;
         }
         if(angle == -145)
         {
-            tempAngle = -45;
+            effectAngle = -45;
         }
         if(angle == 180)
         {
-            tempAngle = 0;
+            effectAngle = 0;
         }
         if (bottomSpriteRenderer.enabled)
         {
             gunEffect.SetActive(true);
-            gunEffect.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, tempAngle));
+            gunEffect.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, effectAngle));
             StartCoroutine(HideGunEffect(0.1f));
         }
         else
@@ -406,8 +405,7 @@ public class Hero : MonoBehaviour
         bottomSpriteRenderer.enabled = true;
         topSpriteRenderer.enabled = false;
         bottomAnim.SetTrigger("die");
-        Vector2 vertical = new Vector2(transform.localScale.x == 1 ? -2 : 2, 6);
-        _rigid2D.velocity = vertical;
+        _rigid2D.velocity = new Vector2(transform.localScale.x == 1 ? -2 : 2, 6);
         StartCoroutine(Reborn(3));
     }
 
@@ -520,7 +518,7 @@ public class Hero : MonoBehaviour
             int index = (int)_state;
             if(index < topSprites.Length)
             {
-                topSpriteRenderer.sprite = topSprites[(int)_state];
+                topSpriteRenderer.sprite = topSprites[index];
             }
             if(_state == HeroState.Dying)
             {

@@ -28,11 +28,11 @@ public static class HeroCogfig
 
     public static float TimeAutoShot(BulletType type)
     {
-        float[] pos = new float[]
+        float[] times = new float[]
         {
             0.3f,0.3f,0.4f,1,0.5f
         };
-        return pos[(int)type];
+        return times[(int)type];
     }
 
     public static GameObject GetBullet(BulletType type)
