@@ -22,8 +22,7 @@ public static class Common {
   public static Vector2 ScreenSize {
     get {
       float height = Camera.main.orthographicSize;
-      Vector2 value = new Vector2((Screen.width * height) / Screen.height, height);
-      return value;
+      return new Vector2((Screen.width * height) / Screen.height, height);
     }
   }
 
@@ -32,8 +31,7 @@ public static class Common {
       PlayerPrefs.SetInt(kAudioKey, value ? 0 : 1);
     }
     get {
-      int val = PlayerPrefs.GetInt(kAudioKey);
-      return val == 0;
+      return PlayerPrefs.GetInt(kAudioKey) == 0;
     }
   }
 
@@ -42,8 +40,7 @@ public static class Common {
       PlayerPrefs.SetInt(kRateKey, value ? 1 : 0);
     }
     get {
-      int val = PlayerPrefs.GetInt(kRateKey);
-      return val == 1;
+      return PlayerPrefs.GetInt(kRateKey) == 1;
     }
   }
 
@@ -52,8 +49,7 @@ public static class Common {
       PlayerPrefs.SetInt(kHighScoreKey, value);
     }
     get {
-      int val = PlayerPrefs.GetInt(kHighScoreKey);
-      return val;
+      return PlayerPrefs.GetInt(kHighScoreKey);
     }
   }
 

@@ -168,11 +168,11 @@ public class GameHUD : MonoBehaviour {
     Common.Event("gameclear");
     _gameClear.SetActive(true);
     SoundControl.PlayBackground("clear", false);
-    bool hScore = Score > Common.HighScore; 
-    if ( hScore) {
+    bool isHighScore = Score > Common.HighScore; 
+    if ( isHighScore) {
       Common.HighScore = Score;
     }
-    _iconHighScore.SetActive(hScore);
+    _iconHighScore.SetActive(isHighScore);
     UpdateScore(_totalScore, Score);
     UpdateScore(_highScore, Common.HighScore);
   }
@@ -188,20 +188,17 @@ public class GameHUD : MonoBehaviour {
   }
   #endregion
 
-  private void UpdateScore(GameObject _go, int score) {
+  private void UpdateScore(GameObject parent, int score) {
     string value = string.Empty + score;
     _sprite = Resources.LoadAll<Sprite>("Images/Scene/text_score");
-    int index = 0;
     for (int i = 0; i < value.Length; i++) {
       char c = value[value.Length - i - 1];
-      int num = c - 48;
+      int num = c - '0';
       GameObject o = new GameObject();
-      o.transform.parent = _go.transform;
+      o.transform.parent = parent.transform;
       o.transform.localScale = new Vector3(1f, 1f, 1f);
       Image img = o.AddComponent<Image>();
       img.sprite = _sprite[num];
-      index ++;
-
     }
   }
 

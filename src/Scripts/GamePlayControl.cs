@@ -19,8 +19,7 @@ public class GamePlayControl : MonoBehaviour {
   }
 
   public static void AddExplosive(Transform parent, Vector3 localPosition, float scale = 1.0f) {
-    GameObject explosive = _instance.explosive;
-    GameObject go = GameObject.Instantiate(explosive);
+    GameObject go = GameObject.Instantiate(_instance.explosive);
     if (parent) {
       go.transform.parent = parent;
     }
@@ -29,15 +28,13 @@ public class GamePlayControl : MonoBehaviour {
   }
 
   public static void AddExplosive(Vector3 position, float scale = 1.0f) {
-    GameObject explosive = _instance.explosive;
-    GameObject go = GameObject.Instantiate(explosive);
+    GameObject go = GameObject.Instantiate(_instance.explosive);
     go.transform.position = position;
     go.transform.localScale = new Vector3(scale, scale, scale);
   }
 
   public static void AddSeaEnter(Vector3 position, Transform parent = null) {
-    GameObject sea = _instance.seaEnter;
-    GameObject go = GameObject.Instantiate(sea);
+    GameObject go = GameObject.Instantiate(_instance.seaEnter);
     go.transform.position = position;
     if (parent) {
       go.transform.parent = parent;
