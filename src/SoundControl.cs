@@ -45,11 +45,11 @@ public class SoundControl : MonoBehaviour
             {
                 Instance.background = Instance.gameObject.AddComponent<AudioSource>();
             }
-            AudioSource _audioSource = Instance.background;
-            _audioSource.loop = loop;
-            _audioSource.playOnAwake = false;
-            _audioSource.clip = audioClip;
-            _audioSource.Play();
+            AudioSource audioSource = Instance.background;
+            audioSource.loop = loop;
+            audioSource.playOnAwake = false;
+            audioSource.clip = audioClip;
+            audioSource.Play();
         }
     }
 
@@ -57,8 +57,8 @@ public class SoundControl : MonoBehaviour
     {
         if (_soundControl != null)
         {
-            AudioClip _audioClip = Resources.Load<AudioClip>("Sounds/" + fileName);
-            PlayBackground(_audioClip,loop);
+            AudioClip audioClip = Resources.Load<AudioClip>("Sounds/" + fileName);
+            PlayBackground(audioClip,loop);
         }
     }
 
@@ -66,8 +66,7 @@ public class SoundControl : MonoBehaviour
     {
         if (_soundControl != null)
         {
-            AudioSource _audioSource = Instance.background;
-            _audioSource.Pause();
+            Instance.background.Pause();
         }
     }
 
@@ -78,26 +77,26 @@ public class SoundControl : MonoBehaviour
 
     void PlaySoundEffect(AudioClip audioClip)
     {
-        AudioSource _audioSource = this.gameObject.AddComponent<AudioSource>();
-        _audioSource.loop = false;
-        _audioSource.playOnAwake = false;
-        _audioSource.clip = audioClip;
-        _audioSource.Play();
-        RemoveAudioSouce(_audioSource);
+        AudioSource audioSource = this.gameObject.AddComponent<AudioSource>();
+        audioSource.loop = false;
+        audioSource.playOnAwake = false;
+        audioSource.clip = audioClip;
+        audioSource.Play();
+        RemoveAudioSource(audioSource);
     }
 
     void PlaySoundEffect(string fileName)
     {
-        AudioClip _audioClip = Resources.Load<AudioClip>("Sounds/" + fileName);
-        PlaySoundEffect(_audioClip);
+        AudioClip audioClip = Resources.Load<AudioClip>("Sounds/" + fileName);
+        PlaySoundEffect(audioClip);
     }
 
-    void RemoveAudioSouce(AudioSource audioSouce)
+    void RemoveAudioSource(AudioSource audioSource)
     {
-        StartCoroutine(RemoveAudioSouce(2, audioSouce));
+        StartCoroutine(RemoveAudioSource(2, audioSource));
     }
 
-    IEnumerator RemoveAudioSouce(float delay,AudioSource audioSource)
+    IEnumerator RemoveAudioSource(float delay,AudioSource audioSource)
     {
         yield return new WaitForSeconds(delay);
         Destroy(audioSource);

@@ -6,7 +6,7 @@ public class MainCamera : MonoBehaviour {
   [SerializeField]
   private float minOffsetX;
 
-  private Transform _heroTranform;
+  private Transform _heroTransform;
   private Collision2D collisionConnect;
   [SerializeField]
   private ParallaxChild[] _parallaxs;
@@ -14,7 +14,7 @@ public class MainCamera : MonoBehaviour {
 
   // Use this for initialization
   void Start() {
-    _heroTranform = GameObject.FindWithTag("Player").transform;
+    _heroTransform = GameObject.FindWithTag("Player").transform;
     _oldPosX = transform.position.x;
   }
 
@@ -23,15 +23,15 @@ public class MainCamera : MonoBehaviour {
     Vector3 oldPosition = this.transform.position;
     Vector3 targetPoint = oldPosition;
     float maxDeltaDistance = 2.5f * Time.deltaTime;
-    targetPoint.x = _heroTranform.position.x;
+    targetPoint.x = _heroTransform.position.x;
     targetPoint.x = Mathf.Max(minOffsetX, Mathf.Min(targetPoint.x, maxOffsetX));
     Vector3 newPosition = Vector3.MoveTowards(oldPosition, targetPoint, maxDeltaDistance);
     transform.position = newPosition;
     minOffsetX = Mathf.Max(minOffsetX, targetPoint.x);
 
-    float dltX = transform.position.x - _oldPosX;
+    float deltaX = transform.position.x - _oldPosX;
     foreach (ParallaxChild pr in _parallaxs) {
-      pr.Move(dltX);
+      pr.Move(deltaX);
     }
     _oldPosX = transform.position.x;
   }
