@@ -17,7 +17,7 @@ public class TankBase : Enemy {
     State = EnemyState.Close;
     _gunAnimator = _gun.GetComponent<Animator>(); 
     _gun.SetActive(false);
-    _enemyGun.GunStateChange = new EnemyGun.GunStateChangeAction(ShotState);
+    _enemyGun.GunStateChange = ShotState;
 
     if (!_bulletClone) {
       _bulletClone = Resources.Load<GameObject>("Prefabs/Bullets/EnemyBullet");
@@ -28,9 +28,8 @@ public class TankBase : Enemy {
       return;
     }
     float speed = 90;
-    float targetAngle = 0.0f;
     Vector3 direction = _hero.transform.position - transform.position;
-    targetAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 180f;
+    float targetAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 180f;
     targetAngle = AroundAngle(targetAngle, 12);
     if (transform.localScale.x == -1) {
       targetAngle -= 180f;
@@ -42,9 +41,9 @@ public class TankBase : Enemy {
       }
     }
     
-    float dltTime = speed * Time.deltaTime;
+    float maxDegreesDelta = speed * Time.deltaTime;
 
-    _gun.transform.rotation = Quaternion.RotateTowards (_gun.transform.rotation, Quaternion.Euler( 0, 0, targetAngle), dltTime);
+    _gun.transform.rotation = Quaternion.RotateTowards (_gun.transform.rotation, Quaternion.Euler( 0, 0, targetAngle), maxDegreesDelta);
 
   }
 
@@ -86,9 +85,9 @@ public class TankBase : Enemy {
     if ( transform.localScale.x == -1) {
       speed.x = -speed.x;
     }
-    EnemyBullet vl = bullet.GetComponent<EnemyBullet>();
+    EnemyBullet enemyBullet = bullet.GetComponent<EnemyBullet>();
     bullet.transform.localRotation = Quaternion.Euler(new Vector3(1f, 1f, angle+180f));
-    vl.StartFly(speed);
+    enemyBullet.StartFly(speed);
   }
   protected void CheckOpen() {
     if (State == EnemyState.Close) {

@@ -62,8 +62,8 @@ public class EnemyGroup : MonoBehaviour
             newEnemy.transform.localScale = new Vector3(-1, 1, 1);
         }
         
-        EnemyRun enemyInteract = newEnemy.GetComponent<EnemyRun>();
-        enemyInteract.AllowShot = true;
+        EnemyRun enemyRun = newEnemy.GetComponent<EnemyRun>();
+        enemyRun.AllowShot = true;
     }
 
     int NumberEnemyRun()
