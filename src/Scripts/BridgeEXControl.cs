@@ -11,9 +11,9 @@ public class BridgeEXControl : MonoBehaviour {
     foreach (Transform tf in transform) {
       listBridges.Add(tf.GetComponent<BridgeEX>());
     }
-    listBridges.Sort( delegate(BridgeEX tf1, BridgeEX tf2) {
-      Vector2 v1 = tf1.transform.position;
-      Vector2 v2 = tf2.transform.position;
+    listBridges.Sort( delegate(BridgeEX bridge1, BridgeEX bridge2) {
+      Vector2 v1 = bridge1.transform.position;
+      Vector2 v2 = bridge2.transform.position;
       return v1.x.CompareTo(v2.x);
     });
   }

@@ -20,22 +20,22 @@ public class HeroArea : MonoBehaviour {
   }
 
   private void UpdatePosition() {
-    Vector2 ss = Common.ScreenSize;
+    Vector2 screenSize = Common.ScreenSize;
     Vector2 pos  = new Vector2(0, 0);
     if (_type == AreaType.Right) {
-      pos.x = ss.x;
+      pos.x = screenSize.x;
       this.transform.localPosition = pos;
     }
     if (_type == AreaType.Left) {
-      pos.x = -ss.x;
+      pos.x = -screenSize.x;
       this.transform.localPosition = pos;
     }
     if (_type == AreaType.Top) {
-      pos.y = ss.y;
+      pos.y = screenSize.y;
       this.transform.localPosition = pos;
     }
     if (_type == AreaType.Bottom) {
-      pos.y = -ss.y;
+      pos.y = -screenSize.y;
       this.transform.localPosition = pos;
     }
   }

@@ -42,7 +42,7 @@ public class PowerUp : MonoBehaviour
         {
             if (_rigid2D.velocity.y < 0.1f)
             {
-                GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                _rigid2D.bodyType = RigidbodyType2D.Kinematic;
                 _boxMove.enabled = false;
                 _rigid2D.velocity = new Vector2(0, 0);
             }

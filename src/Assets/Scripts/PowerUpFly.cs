@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PowerUpFly : PowerUpBase
 {
-    Vector3 pos;
+    Vector3 flyPosition;
     // Use this for initialization
     void Start()
     {
@@ -11,7 +11,7 @@ public class PowerUpFly : PowerUpBase
         _beginOpen = BeginOpen;
         _onTriggerEnter2D = TriggerEnter;
         GetComponent<SpriteRenderer>().enabled = false;
-        pos = transform.position;
+        flyPosition = transform.position;
     }
 
     [SerializeField]
@@ -35,8 +35,8 @@ public class PowerUpFly : PowerUpBase
 
     private void Fly()
     {
-        pos += transform.right * Time.deltaTime * MoveSpeed;
-        transform.position = pos + transform.up * Mathf.Sin(Time.time * frequency) * magnitude;
+        flyPosition += transform.right * Time.deltaTime * MoveSpeed;
+        transform.position = flyPosition + transform.up * Mathf.Sin(Time.time * frequency) * magnitude;
 
         if (transform.position.x > Camera.main.transform.position.x + Common.ScreenSize.x + 2)
         {

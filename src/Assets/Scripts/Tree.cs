@@ -31,17 +31,17 @@ public class Tree : MonoBehaviour
 
         for (int i = 0; i < _numberChild; i++)
         {
-            GameObject gameObject = new GameObject();
-            gameObject.transform.parent = transform;
+            GameObject child = new GameObject();
+            child.transform.parent = transform;
             Vector3 pos = new Vector3(0, -childSizeY / 2 - i * childSizeY, 0);
 
-            gameObject.transform.localPosition = pos;
+            child.transform.localPosition = pos;
 
-            SpriteRenderer spriteRenderer = gameObject.AddComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer = child.AddComponent<SpriteRenderer>();
             spriteRenderer.sprite = _childLoopSprite;
-            gameObject.transform.localScale = new Vector3(1, 1, 1);
+            child.transform.localScale = new Vector3(1, 1, 1);
 
-            gameObject.name = "loop_" + i;
+            child.name = "loop_" + i;
         }
     }
 }

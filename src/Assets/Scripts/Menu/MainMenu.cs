@@ -95,14 +95,14 @@ public class MainMenu : MonoBehaviour
         float width = 96;
         for(int i = 0; i < sprites.Length; i++)
         {
-            GameObject tempObj = new GameObject();
-            tempObj.transform.parent = _bg.transform;
-            tempObj.transform.localScale = new Vector3(1, 1, 1);
-            Image image = tempObj.AddComponent<Image>();
+            GameObject lightObject = new GameObject();
+            lightObject.transform.parent = _bg.transform;
+            lightObject.transform.localScale = new Vector3(1, 1, 1);
+            Image image = lightObject.AddComponent<Image>();
             image.sprite = sprites[i];
             image.SetNativeSize();
-            tempObj.transform.localPosition = new Vector3( -960 + width/2.0f + width * i, 0, 0);
-            _listLight.Add(tempObj);
+            lightObject.transform.localPosition = new Vector3( -960 + width/2.0f + width * i, 0, 0);
+            _listLight.Add(lightObject);
         }
         ShowLight(-1);
     }
