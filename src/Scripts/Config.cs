@@ -66,6 +66,6 @@ public static class Config
     /// <summary>
     /// 子弹z轴坐标
     /// </summary>
-    public const float BULLET_Z_ODER = -9f;
+    public const float BULLET_Z_ORDER = -9f;
 
 }

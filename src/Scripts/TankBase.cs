@@ -76,7 +76,7 @@ public class TankBase : Enemy {
   private void BeginBullet() {
     GameObject bullet = Instantiate(_bulletClone);
     Vector3 gunPosition = gunPos.position;
-    gunPosition.z = Config.BULLET_Z_ODER;
+    gunPosition.z = Config.BULLET_Z_ORDER;
     bullet.transform.position = gunPosition;
     bullet.transform.localScale = new Vector3(1f, 1f, 1f);
     float angle = _gun.transform.localEulerAngles.z;

@@ -70,7 +70,7 @@ public class Boss_1_Gun : Enemy
     {
         GameObject bullet = Instantiate<GameObject>(_bulletClone);
         Vector3 pos = _gunPos.position;
-        pos.z = Config.BULLET_Z_ODER;
+        pos.z = Config.BULLET_Z_ORDER;
         bullet.transform.position = pos;
         Vector2 speed = new Vector2(UnityEngine.Random.Range(-1f, -15f), 1f);
         Boss_1_Bullet enemyBullet = bullet.GetComponent<Boss_1_Bullet>();

@@ -179,7 +179,7 @@ public class Spiner : Enemy
     {
         GameObject bullet = Instantiate<GameObject>(bulletClone);
         Vector3 pos = _gunPositionGO.transform.position;
-        pos.z = Config.BULLET_Z_ODER;
+        pos.z = Config.BULLET_Z_ORDER;
         bullet.transform.position = pos;
         EnemyBullet enemyBullet = bullet.GetComponent<EnemyBullet>();
         if (enemyBullet)

@@ -380,7 +380,7 @@ public class Hero : MonoBehaviour
         {
             pos = this.transform.position;
         }
-        pos.z = Config.BULLET_Z_ODER;
+        pos.z = Config.BULLET_Z_ORDER;
         tempClone.transform.position = pos;
         HeroBullet bullet = tempClone.GetComponent<HeroBullet>();
         tempClone.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, angle));
