@@ -34,8 +34,8 @@ public class PowerUpBase : MonoBehaviour
         if (_state == PowerUpBaseState.Close)
         {
             Vector3 pos = transform.position;
-            float Dx = 0.8f;
-            if (State != PowerUpBaseState.Opening && !Common.OutScreen(pos, Dx))
+            float rate = 0.8f;
+            if (State != PowerUpBaseState.Opening && !Common.OutScreen(pos, rate))
             {
                 _beginOpen();
             }

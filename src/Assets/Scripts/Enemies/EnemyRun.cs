@@ -125,7 +125,7 @@ public class EnemyRun : Enemy
     {
         GameObject bullet = Instantiate<GameObject>(_bulletClone);
         Vector3 pos = gunPos.position;
-        pos.z = Config.BULLET_Z_ODER;
+        pos.z = Config.BULLET_Z_ORDER;
         bullet.transform.position = pos;
 
         EnemyBullet enemyBullet = bullet.GetComponent<EnemyBullet>();
@@ -211,9 +211,9 @@ public class EnemyRun : Enemy
     {
         get
         {
-            Vector2 ro = transform.position;
-            Vector2 rd = groundCheckPosition.position;
-            if (Physics2D.Linecast(ro, rd, groundLayerMask))
+            Vector2 position = transform.position;
+            Vector2 groundPosition = groundCheckPosition.position;
+            if (Physics2D.Linecast(position, groundPosition, groundLayerMask))
             {
                 if (_rigid2D.velocity.y == 0)
                 {
