@@ -374,21 +374,21 @@ public class Hero : MonoBehaviour
         {
             gunEffect.SetActive(false);
         }
-        GameObject tempClone = Instantiate(bulletClone);
+        GameObject clone = Instantiate(bulletClone);
         Vector3 pos = gunTransform.position;
         if(!_isGround && !_isWater)
         {
             pos = this.transform.position;
         }
         pos.z = Config.BULLET_Z_ORDER;
-        tempClone.transform.position = pos;
-        HeroBullet bullet = tempClone.GetComponent<HeroBullet>();
-        tempClone.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, angle));
+        clone.transform.position = pos;
+        HeroBullet bullet = clone.GetComponent<HeroBullet>();
+        clone.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, angle));
         if (bullet)
         {
             if (bullet.Type == BulletType.L)
             {
-                tempClone.transform.parent = gunTransform;
+                clone.transform.parent = gunTransform;
             }
             bullet.StartFly(speed);
         }
