@@ -107,6 +107,12 @@ public class EnemyTests
         Assert.Equal(EnemyState.Opening, tank.State);
         EnemyBullet bullet = Game.Seen<EnemyBullet>(2).First();
         Assert.True(bullet.GetComponent<Rigidbody2D>().velocity == new Vector2(-3, 0));
+        EnemyGun gun = Game.Field<EnemyGun>(tank, "_enemyGun");
+        while (gun.State == EnemyGun.GunState.Idle)
+        {
+            Host.Step();
+        }
+        Assert.Equal(EnemyGun.GunState.BeginShot, gun.State);
 
         GameObject.Find("TankHalf").SetActive(false);
         hero.transform.position = new Vector3(66, -2.4f, 0);

@@ -114,6 +114,10 @@ public class LevelTests
         {
             Assert.Equal(before[i] + moved * factors[i], GameObject.Find(names[i]).transform.position.x, 1);
         }
+        Parallax late = new GameObject().AddComponent<Parallax>();
+        Scenes.Set(late, "_camera", Camera.main);
+        Host.Step();
+        Assert.Equal(0, late.transform.position.x);
     }
 
     [Fact]

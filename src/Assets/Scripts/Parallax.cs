@@ -12,6 +12,10 @@ public class Parallax : MonoBehaviour
 
     void Start()
     {
+        if (_camera)
+        {
+            oldPosX = _camera.transform.position.x;
+        }
     }
 
     void Update()

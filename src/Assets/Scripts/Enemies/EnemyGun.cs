@@ -18,7 +18,7 @@ public class EnemyGun : MonoBehaviour
 
     public void BeginShot()
     {
-        _gunStateChange(GunState.BeginShot);
+        State = GunState.BeginShot;
         _gunStateChange(State);
     }
 
